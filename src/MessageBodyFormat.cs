@@ -1,0 +1,8 @@
+namespace Rendario.Mail
+{
+    public enum MessageBodyFormat
+    {
+        PlainText,
+        Html
+    }
+}
