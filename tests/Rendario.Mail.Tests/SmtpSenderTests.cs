@@ -47,7 +47,7 @@ namespace Rendario.Mail.Tests
                 get { return store.Messages; }
             }
 
-            public int Port { get; private set; }
+            public MailServerSettings Settings { get; private set; }
 
             public TestServer(bool authenticationRequired)
             {
@@ -69,12 +69,7 @@ namespace Rendario.Mail.Tests
                 server = new SmtpServer.SmtpServer(options, services);
                 server.StartAsync(CancellationToken.None);
                 Assert.True(started.Task.Wait(TimeSpan.FromSeconds(10)));
-                Port = started.Task.Result;
-            }
-
-            public MailServerSettings Settings(bool authenticationRequired)
-            {
-                return new MailServerSettings { Address = "127.0.0.1", Port = Port, AuthenticationRequired = authenticationRequired, TimeoutSeconds = 10 };
+                Settings = new MailServerSettings { Address = "127.0.0.1", Port = started.Task.Result, AuthenticationRequired = authenticationRequired, TimeoutSeconds = 10 };
             }
 
             public void Dispose()
@@ -102,7 +97,7 @@ namespace Rendario.Mail.Tests
                 MailMessage message = new MailMessage("Me <me@example.com>", new[] { "Ann <ann@example.com>", "bob@example.com" }, "Report", MessageBodyFormat.Html, "<p>Hello</p>");
                 Attachment attachment = new Attachment("notes.txt", Encoding.UTF8.GetBytes("attached text"));
 
-                new SmtpSender().SendMail(message, server.Settings(false), null, new[] { attachment });
+                new SmtpSender().SendMail(message, server.Settings, null, new[] { attachment });
 
                 string raw = Assert.Single(server.Messages);
                 Assert.Contains("From: \"Me\" <me@example.com>", raw);
@@ -120,10 +115,10 @@ namespace Rendario.Mail.Tests
         {
             using(TestServer server = new TestServer(true))
             {
-                new SmtpSender().SendMail(Message("a@example.com"), server.Settings(true), Login("secret"), null);
+                new SmtpSender().SendMail(Message("a@example.com"), server.Settings, Login("secret"), null);
                 Assert.Single(server.Messages);
 
-                SendMailException e = Assert.Throws<SendMailException>(() => new SmtpSender().SendMail(Message("a@example.com"), server.Settings(true), Login("wrong"), null));
+                SendMailException e = Assert.Throws<SendMailException>(() => new SmtpSender().SendMail(Message("a@example.com"), server.Settings, Login("wrong"), null));
                 Assert.Equal(SendMailErrorCategory.AuthenticationFailed, e.Category);
                 Assert.Single(server.Messages);
             }
@@ -134,7 +129,7 @@ namespace Rendario.Mail.Tests
         {
             using(TestServer server = new TestServer(false))
             {
-                SendMailException e = Assert.Throws<SendMailException>(() => new SmtpSender().SendMail(Message("refused@example.com"), server.Settings(false), null, null));
+                SendMailException e = Assert.Throws<SendMailException>(() => new SmtpSender().SendMail(Message("refused@example.com"), server.Settings, null, null));
                 Assert.Equal(SendMailErrorCategory.MailServerRejectedMessage, e.Category);
                 Assert.Empty(server.Messages);
             }
