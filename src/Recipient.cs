@@ -92,9 +92,9 @@ namespace Rendario.Mail
                 return new List<Recipient>();
             }
 
-            // Empty segments are not skipped, so "a;;b" or a trailing ";" makes a Recipient with
-            // an empty address, which the two-argument constructor would reject.
-            string[] recs = recipients.Split(new char[] { ';' });
+            // Empty and blank segments are skipped, so "a;;b", "a; ;b" or a trailing ";" gives no
+            // Recipient with an empty address.
+            string[] recs = recipients.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
             int recCount = recs.Length;
             List<Recipient> recList = new List<Recipient>(recCount);
             for(int i = 0; i < recCount; ++i)
@@ -106,8 +106,7 @@ namespace Rendario.Mail
 
         public static List<Recipient> CreateList(string[] recipients)
         {
-            // A null array gives an empty list; null and blank entries are dropped, unlike the
-            // string overload.
+            // A null array gives an empty list; null and blank entries are dropped.
             int recCount = (recipients != null ? recipients.Length : 0);
             List<Recipient> recList = new List<Recipient>(recCount);
             for(int i = 0; i < recCount; ++i)

@@ -33,6 +33,9 @@ namespace Rendario.Mail.Tests
             List<Recipient> list = Recipient.CreateList("Ann <ann@example.com>;  bob@example.com ");
             Assert.Equal(new[] { "ann@example.com", "bob@example.com" }, list.ConvertAll(r => r.Address));
             Assert.Equal("Ann", list[0].DisplayName);
+
+            list = Recipient.CreateList("ann@example.com;; ;bob@example.com;");
+            Assert.Equal(new[] { "ann@example.com", "bob@example.com" }, list.ConvertAll(r => r.Address));
         }
 
         [Fact]
