@@ -99,7 +99,7 @@ namespace Rendario.Mail
             List<Recipient> recList = new List<Recipient>(recCount);
             for(int i = 0; i < recCount; ++i)
             {
-                recList.Add(new Recipient(recs[i].Trim()));
+                recList.Add(new Recipient(recs[i]));
             }
             return recList;
         }
